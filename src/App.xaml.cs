@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ObooringUpdater
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Shapes;
+using System.Windows.Threading;
+
+namespace ObooringUpdater
+{
+    public partial class MainWindow : Window
+    {
+        public string DesktopPath = (
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory)
+       );
+
+        public string ApplicationPath = (
+            System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName)
+       );
+
+        DispatcherTimer StartUpdater = new DispatcherTimer();
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            Hide();
+            this.Opacity = 0.0;
+            ShowInTaskbar = false;
+            Title = "";
+            this.Width = 0;
+            this.Height= 0;
+            WindowState = WindowState.Minimized;
+            TimerUpdate(true);
+        }
+        private void TimerUpdate(bool what)
+        {
+
+            if (what)
+            {
+                StartUpdater.Interval = new TimeSpan(0, 0, 6);
+                StartUpdater.Tick -= StartUpdater_Tick;
+                StartUpdater.Tick += StartUpdater_Tick;
+                StartUpdater.Start();
+            }
+            if (!what)
+            {
+                StartUpdater.Stop();
+            }
+        }
+        private void StartUpdater_Tick(object sender, EventArgs e)
+        {
+            if (File.Exists(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll")){
+
+                try {
+
+                    if (File.Exists(ApplicationPath + "/Obooring.exe"))
+                    {
+                        File.Delete(ApplicationPath + "/Obooring.exe");
+                        try
+                        {
+                            File.Copy(System.IO.Path.GetTempPath() + "/OUpdate/Obooring.exe", ApplicationPath + "/Obooring.exe");
+                        }
+                        catch
+                        {
+
+                        }
+                    }
+                    try
+                    {
+                        if (File.Exists(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll"))
+                        {
+                            File.Delete(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll");
+                        }
+                    }
+                    catch
+                    {
+
+                    }
+                    Process.Start(ApplicationPath + "/Obooring.exe");
+                }
+                catch
+                {
+
+                }
+            }
+            TimerUpdate(false);
+            Close();
+            Environment.Exit(0);
+        }
+    }
+}
