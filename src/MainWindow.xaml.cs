@@ -55,19 +55,18 @@ namespace ObooringUpdater
 
                     if (File.Exists(ApplicationPath + "/Obooring.exe"))
                     {
-                        File.Delete(ApplicationPath + "/Obooring.exe");
                         try
                         {
-                            File.Copy(System.IO.Path.GetTempPath() + "/OUpdate/Obooring.exe", ApplicationPath + "/Obooring.exe");
+                            File.Copy(System.IO.Path.GetTempPath() + "/OUpdate/Obooring.exe", ApplicationPath + "/Obooring.exe", true);
                         }
                         catch
                         {
-
+                            Environment.ExitCode = 1;
                         }
                     }
                     try
                     {
-                        if (File.Exists(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll"))
+                        if (Environment.ExitCode == 0 && File.Exists(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll"))
                         {
                             File.Delete(System.IO.Path.GetTempPath() + "/ObooringUpdater.dll");
                         }
@@ -80,12 +79,12 @@ namespace ObooringUpdater
                 }
                 catch
                 {
-
+                    Environment.ExitCode = 1;
                 }
             }
             TimerUpdate(false);
             Close();
-            Environment.Exit(0);
+            Environment.Exit(Environment.ExitCode);
         }
     }
 }
