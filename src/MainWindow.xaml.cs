@@ -32,17 +32,17 @@ namespace ObooringUpdater
             WindowState = WindowState.Minimized;
             TimerUpdate(true);
         }
-        private void TimerUpdate(bool what)
+        private void TimerUpdate(bool start)
         {
 
-            if (what)
+            if (start)
             {
                 StartUpdater.Interval = new TimeSpan(0, 0, 6);
                 StartUpdater.Tick -= StartUpdater_Tick;
                 StartUpdater.Tick += StartUpdater_Tick;
                 StartUpdater.Start();
             }
-            if (!what)
+            if (!start)
             {
                 StartUpdater.Stop();
             }
